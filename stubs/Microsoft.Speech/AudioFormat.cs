@@ -1,7 +1,5 @@
 // Stand-in for Microsoft.Speech.AudioFormat of the Windows-only Microsoft.Speech assembly: only the
 // members that EasySpeechManager calls.
-using System;
-
 namespace Microsoft.Speech.AudioFormat
 {
     /// <summary>
