@@ -98,8 +98,8 @@ namespace Microsoft.Speech.Recognition
 
         private void Decode(RecognizeMode mode)
         {
-            byte[] bytes = new byte[4096];
-            short[] samples = new short[bytes.Length / 2];
+            short[] samples = new short[2048];
+            Span<byte> bytes = MemoryMarshal.AsBytes(samples.AsSpan());
             bool inUtterance = false;
             string partial = "";
             int count;
@@ -107,7 +107,6 @@ namespace Microsoft.Speech.Recognition
             ps_start_utt(this.decoder);
             while (!this.stopRequested && (count = this.input.ReadAtLeast(bytes, bytes.Length, false)) > 0)
             {
-                Buffer.BlockCopy(bytes, 0, samples, 0, count);
                 ps_process_raw(this.decoder, samples, (nuint)(count / 2), 0, 0);
                 if (ps_get_in_speech(this.decoder) != 0)
                 {
