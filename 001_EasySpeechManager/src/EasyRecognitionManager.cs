@@ -139,11 +139,11 @@ namespace EasySpeechManager
             var choices = new Choices();
             // Each word becomes its own alternative, so multi-word entries must be spoken as a
             // whole phrase.
-            foreach (string word in words) choices.Add(new string[] { word });
+            foreach (string word in words) choices.Add(word);
 
             gb.Append(choices);
 
-            var grammar = new Microsoft.Speech.Recognition.Grammar(gb);
+            var grammar = new Grammar(gb);
             this.speechRecognitionEngine.LoadGrammar(grammar);
         }
 

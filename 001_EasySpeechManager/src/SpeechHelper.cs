@@ -46,7 +46,7 @@ namespace EasySpeechManager
             foreach (RecognizerInfo ri in SpeechRecognitionEngine.InstalledRecognizers())
                 cultureNameHashSet.Add(ri.Culture.Name);
 
-            return cultureNameHashSet.ToArray<string>();
+            return cultureNameHashSet.ToArray();
         }
 
     }
